@@ -523,14 +523,14 @@
                     else
                         sprite = texture;
                     Color firecolor = level.player_color;
-                                    glowcolor = new Color(firecolor.R, firecolor.G, firecolor.B, 50);
-                        headcolor = new Color(firecolor.R, firecolor.G, firecolor.B, 255);
+                                    glowcolor = new Color((int)firecolor.R, firecolor.G, firecolor.B, 50);
+                        headcolor = new Color((int)firecolor.R, firecolor.G, firecolor.B, 255);
                 }
                 else
                 {
                     Color firecolor = level.player_color;
-                                    glowcolor = new Color(firecolor.R, firecolor.G, firecolor.B, 50);
-                        headcolor = new Color(firecolor.R, firecolor.G, firecolor.B, 255);
+                                    glowcolor = new Color((int)firecolor.R, firecolor.G, firecolor.B, 50);
+                        headcolor = new Color((int)firecolor.R, firecolor.G, firecolor.B, 255);
                         if (x_speed != 0)
                         sprite = textureb;
                     else

@@ -535,7 +535,6 @@ namespace LaserCat
         {
             get { return random; }
         }
-        private static Random random;
         public static float RandomBetween(float min, float max)
         {
             return min + (float) random.NextDouble()*(max - min);
