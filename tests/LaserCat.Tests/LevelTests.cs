@@ -1,0 +1,81 @@
+using System.Linq;
+using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Input;
+using Xunit;
+
+namespace LaserCat.Tests
+{
+    // Content/data/0.dat, 2.dat and 3.dat as Level reads them, and the collision rules play rests on
+    public class LevelTests
+    {
+        [Fact]
+        public void LevelFilesGiveTheStartCheckpointThirtyKeysAndTeleportRooms()
+        {
+            using (var h = new GameHarness())
+            {
+                h.StartGame();
+                Level level = h.Level;
+                Assert.True(h.In("0,9"));
+                Assert.Equal(new Vector2(0, 9), level.checkpoints_list[43]);
+                Assert.Equal(30, level.key_pos.Count);
+                Assert.Equal(30, h.Game.keys);
+                Assert.Contains(new Vector2(0, 9), level.teleport_rooms);
+                Assert.True(level.teleport_rooms.Distinct().Count() >= 2);
+                Assert.Equal("The Castle Gate", level.get_room_name(0, 9));
+                Assert.Equal(240, Enumerable.Range(0, 240).Count(i => int.TryParse(level.get_enemy_name(i % 15, i / 15), out _)));
+            }
+        }
+
+        // the game's own warp (Level.teleport) puts the cat in a room whose tiles are then asked about
+        private static void GoTo(GameHarness h, int x, int y)
+        {
+            h.Level.teleport(x, y, new Vector2(320, 150));
+            Assert.True(h.StepUntil(() => h.In(x + "," + y), 300));
+        }
+
+        [Fact]
+        public void PlaceMeetingAnswersForPassBlocksFloorsSpikesAndPlayerBlocks()
+        {
+            using (var h = new GameHarness())
+            {
+                h.StartGame();
+                Level level = h.Level;
+
+                // Platform Hall: pass-through platform at row 7 (y 240), floor at row 9 (y 304)
+                GoTo(h, 1, 9);
+                h.Player.position = new Vector2(440, 220);
+                Assert.Equal("block", level.PlaceMeeting(440, 226, 16, 16));
+                h.Player.helddown = true;
+                Assert.Equal("empty", level.PlaceMeeting(440, 226, 16, 16));
+                h.Player.helddown = false;
+                h.Player.position = new Vector2(440, 250);
+                Assert.Equal("empty", level.PlaceMeeting(440, 236, 16, 16));
+                Assert.Equal("block", level.PlaceMeeting(100, 290, 16, 16));
+                Assert.Equal("empty", level.PlaceMeeting(100, 200, 16, 16));
+
+                // the Royal Toilet: spikes on the floor at row 8, columns 13 to 17
+                GoTo(h, 6, 5);
+                Assert.Equal("hurt", level.PlaceMeeting(450, 280, 16, 16));
+
+                // Minion Barracks: a wall at column 12 only the cat is stopped by
+                GoTo(h, 3, 8);
+                Assert.Equal("playerblock", level.PlaceMeeting(400, 60, 16, 16));
+                Assert.Equal("empty", level.PlaceMeeting2(400, 60, 16, 16));
+            }
+        }
+
+        [Fact]
+        public void ConveyorCarriesTheCatAlong()
+        {
+            using (var h = new GameHarness())
+            {
+                h.StartGame();
+                GoTo(h, 10, 7);
+                // conveyors in the floor: right at columns 12 to 14, left at 15 to 17
+                h.Player.position = new Vector2(400, 286);
+                h.Step(20);
+                Assert.True(h.Player.position.X > 420);
+            }
+        }
+    }
+}
