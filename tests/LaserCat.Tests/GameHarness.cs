@@ -167,7 +167,7 @@ namespace LaserCat.Tests
         // in that room with the screen settled: not scrolling, fading or loading
         public bool In(string room)
         {
-            return Level != null && Room == room && Level.screen_still() && !Level.teleport_fade && Level.loaded;
+            return Level != null && Room == room && Level.screen_still() && !Level.teleport_fade && Level.loaded && !Level.dead_room_move;
         }
 
         private static FieldInfo FieldOf(string name)

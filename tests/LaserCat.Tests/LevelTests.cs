@@ -26,10 +26,12 @@ namespace LaserCat.Tests
             }
         }
 
-        // the game's own warp (Level.teleport) puts the cat in a room whose tiles are then asked about
+        // warps the cat to a room as the warp map does, to ask about the tiles there
         private static void GoTo(GameHarness h, int x, int y)
         {
-            h.Level.teleport(x, y, new Vector2(320, 150));
+            h.Level.teleport_target = new Vector2(x, y);
+            h.Level.teleport_target_pos = new Vector2(320, 160);
+            h.Level.teleport_fade = true;
             Assert.True(h.StepUntil(() => h.In(x + "," + y), 300));
         }
 
@@ -75,6 +77,36 @@ namespace LaserCat.Tests
                 h.Player.position = new Vector2(400, 286);
                 h.Step(20);
                 Assert.True(h.Player.position.X > 420);
+            }
+        }
+
+        [Fact]
+        public void MovingPlatformCarriesTheCatStandingOnIt()
+        {
+            using (var h = new GameHarness())
+            {
+                h.StartGame();
+                GoTo(h, 6, 5);
+                // the Royal Toilet: a platform at row 7 (y 240) goes to and fro between x 400 and 592
+                h.Player.position = new Vector2(480, 222);
+                h.Step(5);
+                float x = h.Player.position.X;
+                h.Step(20);
+                Assert.True(System.Math.Abs(h.Player.position.X - x) > 10);
+                Assert.InRange(h.Player.position.Y, 215f, 230f);
+            }
+        }
+
+        [Fact]
+        public void TheThwompDropsOnACatStandingUnderIt()
+        {
+            using (var h = new GameHarness())
+            {
+                h.StartGame();
+                GoTo(h, 7, 4);
+                // the Crushing Hall: a thwomp hangs at x 496 under the ceiling and falls on what is under it
+                Assert.True(h.HoldUntil(Keys.Right, () => h.Player.position.X > 490, 300));
+                Assert.True(h.StepUntil(() => h.Player.dead > 0, 300));
             }
         }
     }

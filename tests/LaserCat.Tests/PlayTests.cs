@@ -67,6 +67,20 @@ namespace LaserCat.Tests
         }
 
         [Fact]
+        public void StandingOnASignShowsItsMessage()
+        {
+            using (var h = new GameHarness())
+            {
+                h.StartGame();
+                Assert.False(h.Level.showinfo);
+                // the entrance sign stands at column 3 (x 112), left of the start checkpoint
+                Assert.True(h.HoldUntil(Keys.Left, () => h.Player.collision_ontop == "info", 200));
+                h.Step();
+                Assert.True(h.Level.showinfo);
+            }
+        }
+
+        [Fact]
         public void PassThroughPlatformHoldsFromAboveAndSDropsThrough()
         {
             using (var h = new GameHarness())
