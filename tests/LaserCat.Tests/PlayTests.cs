@@ -72,7 +72,8 @@ namespace LaserCat.Tests
             using (var h = new GameHarness())
             {
                 h.StartGame();
-                Assert.False(h.Level.showinfo);
+                // a new game is saved first, and "Saving..." shows for a while
+                Assert.True(h.StepUntil(() => !h.Level.showinfo, 300));
                 // the entrance sign stands at column 3 (x 112), left of the start checkpoint
                 Assert.True(h.HoldUntil(Keys.Left, () => h.Player.collision_ontop == "info", 200));
                 h.Step();
