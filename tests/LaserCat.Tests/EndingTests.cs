@@ -9,20 +9,13 @@ namespace LaserCat.Tests
     {
         private static readonly bool[] AllKeys = Enumerable.Repeat(true, 30).ToArray();
 
-        private static void Continue(GameHarness h, string room)
-        {
-            h.TakeControl();
-            h.Choose(0);
-            Assert.True(h.StepUntil(() => h.In(room) && h.Get<int>("loading") == 0, 600));
-        }
-
         [Fact]
         public void TheLockedDoorOpensAndOwlsCellSpringsTheTrapToTheLair()
         {
             // checkpoint 5 stands in The Locked Door, room (8,1)
             using (var h = new GameHarness(folder => GameHarness.WriteSave(folder, AllKeys, true, 5)))
             {
-                Continue(h, "8,1");
+                h.ContinueGame("8,1");
                 Assert.Equal(0, h.Level.keys);
                 Assert.True(h.HoldUntil(Keys.Right, () => h.In("9,1"), 1500));
                 Assert.True(h.HoldUntil(Keys.Right, () => h.In("0,15"), 1500));
@@ -36,7 +29,7 @@ namespace LaserCat.Tests
             // checkpoint 59 stands in (4,14), on the way down into the bridge room
             using (var h = new GameHarness(folder => GameHarness.WriteSave(folder, AllKeys, true, 59)))
             {
-                Continue(h, "4,14");
+                h.ContinueGame("4,14");
                 Assert.True(h.HoldUntil(Keys.Right, () => h.Level.bridge != 0, 3000));
                 Assert.Equal("6,15", h.Room);
                 Assert.True(h.StepUntil(() => h.State == "End", 2000));

@@ -117,6 +117,14 @@ namespace LaserCat.Tests
             Assert.True(StepUntil(() => State == "InGame" && Level != null && Level.loaded && Get<int>("loading") == 0, 600));
         }
 
+        // Start on the title menu with a save: no story, straight into the saved checkpoint's room
+        public void ContinueGame(string room)
+        {
+            TakeControl();
+            Choose(0);
+            Assert.True(StepUntil(() => In(room) && Get<int>("loading") == 0, 600));
+        }
+
         public void WaitForSaveDevice()
         {
             Assert.True(StepUntil(() => !Get<EasyStorage.IAsyncSaveDevice>("saveDevice").IsBusy, 300));

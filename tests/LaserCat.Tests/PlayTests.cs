@@ -161,12 +161,7 @@ namespace LaserCat.Tests
                 Assert.True(File.Exists(Path.Combine("LaserCatSave", "LaserCatSave.txt")));
 
                 h.Restart();
-                h.TakeControl();
-
-                h.Choose(0);
-                Assert.NotEqual("Story", h.State);
-                Assert.True(h.StepUntil(() => h.State == "InGame" && h.Level.loaded && h.Get<int>("loading") == 0, 600));
-                Assert.Equal("0,9", h.Room);
+                h.ContinueGame("0,9");
             }
         }
 
@@ -175,10 +170,7 @@ namespace LaserCat.Tests
         {
             using (var h = new GameHarness(folder => GameHarness.WriteSave(folder, Keys30(3, 7), false, 5)))
             {
-                h.TakeControl();
-                h.Choose(0);
-                Assert.True(h.StepUntil(() => h.State == "InGame" && h.Level.loaded && h.Get<int>("loading") == 0, 600));
-                Assert.Equal("8,1", h.Room);
+                h.ContinueGame("8,1");
                 Assert.Equal(28, h.Game.keys);
                 Assert.True(h.Game.key_state[3] && h.Game.key_state[7]);
                 Assert.False(h.Game.check_discovered(0, 9));
@@ -192,9 +184,7 @@ namespace LaserCat.Tests
         {
             using (var h = new GameHarness(folder => GameHarness.WriteSave(folder, new bool[30], true, 43)))
             {
-                h.TakeControl();
-                h.Choose(0);
-                Assert.True(h.StepUntil(() => h.State == "InGame" && h.Level.loaded && h.Get<int>("loading") == 0, 600));
+                h.ContinueGame("0,9");
                 Assert.True(h.HoldUntil(Keys.Right, () => h.Level.on_teleporter, 100));
                 h.Press(Keys.W);
                 Assert.Equal("teleportmap", h.State);
