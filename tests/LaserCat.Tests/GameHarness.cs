@@ -114,7 +114,7 @@ namespace LaserCat.Tests
                 Assert.True(StepUntil(() => Get<int>("storydelay") == 0, 200));
                 Press(Keys.Enter);
             }
-            Assert.True(StepUntil(() => State == "InGame" && Level != null && Level.loaded && Get<int>("loading") == 0, 600));
+            Arrive("0,9");
         }
 
         // Start on the title menu with a save: no story, straight into the saved checkpoint's room
@@ -122,6 +122,12 @@ namespace LaserCat.Tests
         {
             TakeControl();
             Choose(0);
+            Arrive(room);
+        }
+
+        // the level is loaded and the cat stands settled in that room
+        private void Arrive(string room)
+        {
             Assert.True(StepUntil(() => In(room) && Get<int>("loading") == 0, 600));
         }
 

@@ -17,11 +17,17 @@ namespace LaserCat.Tests
             return keys;
         }
 
-        // from the entrance, right into Platform Hall, up through its pass-through platform and onto the key
-        private static void FetchTheFirstKey(GameHarness h)
+        // from the entrance, right into Platform Hall and up through its pass-through platform, landing on it
+        private static void ClimbOntoThePassThroughPlatform(GameHarness h)
         {
             Assert.True(h.HoldUntil(Keys.Right, () => h.In("1,9") && h.Player.position.X > 450));
             Assert.True(h.HoldUntil(Keys.A, () => h.Player.position.Y < 230 && h.Player.yForce == 0, 200));
+        }
+
+        // along the platform onto the key, to the Riddle Realm
+        private static void FetchTheFirstKey(GameHarness h)
+        {
+            ClimbOntoThePassThroughPlatform(h);
             Assert.True(h.HoldUntil(Keys.Right, () => h.In("14,15"), 600));
             Assert.True(h.StepUntil(() => h.Get<int>("riddle_time") > 50, 100));
             h.Press(Keys.A);
@@ -87,8 +93,7 @@ namespace LaserCat.Tests
             using (var h = new GameHarness())
             {
                 h.StartGame();
-                Assert.True(h.HoldUntil(Keys.Right, () => h.In("1,9") && h.Player.position.X > 450));
-                Assert.True(h.HoldUntil(Keys.A, () => h.Player.position.Y < 230 && h.Player.yForce == 0, 200));
+                ClimbOntoThePassThroughPlatform(h);
                 h.Step(30);
                 Assert.True(h.Player.position.Y < 230);
                 Assert.True(h.HoldUntil(Keys.S, () => h.Player.position.Y > 280 && h.Player.yForce == 0, 200));
