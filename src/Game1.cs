@@ -699,10 +699,10 @@ namespace LaserCat
             Console.WriteLine("load config.");
             if (File.Exists("lasercatconfig.txt"))
             {
-                FileStream newfs = new FileStream("lasercatconfig.txt", FileMode.Open);
+                using FileStream newfs = new FileStream("lasercatconfig.txt", FileMode.Open);
 
                 // Construct a StreamReader from the FileStream.
-                StreamReader sw = new StreamReader(newfs);
+                using StreamReader sw = new StreamReader(newfs);
                 Console.WriteLine(sw.ReadLine());  //header stuff
                 Console.WriteLine(sw.ReadLine());
                 Console.WriteLine(sw.ReadLine());
@@ -717,7 +717,7 @@ namespace LaserCat
                     user_music_volume = float.Parse(mus_line);
 
                 }
-                catch (FormatException e)
+                catch (Exception e)
                 {
                     Console.WriteLine("error in music value, using default");
                     loadconfigsuccess = false;
@@ -728,7 +728,7 @@ namespace LaserCat
                     user_sfx_volume = float.Parse(sfx_line);
 
                 }
-                catch (FormatException e)
+                catch (Exception e)
                 {
                     Console.WriteLine("error in sound value, using default");
                     loadconfigsuccess = false;
@@ -911,6 +911,8 @@ namespace LaserCat
             //initialize
             texture = tex;
             this.level = level;
+            maxWidth = level.game.GraphicsDevice.Viewport.Width;
+            maxHeight = level.game.GraphicsDevice.Viewport.Height;
             for (int i = 1; i < 35; i++)
             {
                 flakes.Add(new flake(this, new Vector2(0, 0), tex));
@@ -918,8 +920,6 @@ namespace LaserCat
 
             }
 
-            maxWidth = level.game.GraphicsDevice.Viewport.Width;
-            maxHeight = level.game.GraphicsDevice.Viewport.Height;
         }
 
 

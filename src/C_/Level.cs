@@ -782,11 +782,11 @@ namespace LaserCat
             keys++;
             int xxx = 0;
             int yyy = 0;
-            while (xx > (xxx * 20 + 20))
+            while (xx >= (xxx * 20 + 20))
             {
                 xxx++;
             }
-            while (yy > (yyy * 10 + 10))
+            while (yy >= (yyy * 10 + 10))
             {
                 yyy++;
             }
@@ -802,11 +802,11 @@ namespace LaserCat
             int yyy = 0;
             int inner_x = 0;
             int inner_y = 0;
-            while (xx > (xxx * 20 + 20))
+            while (xx >= (xxx * 20 + 20))
             {
                 xxx++;
             }
-            while (yy > (yyy * 10 + 10))
+            while (yy >= (yyy * 10 + 10))
             {
                 yyy++;
             }
@@ -849,11 +849,11 @@ namespace LaserCat
         {
             int xxx = 0;
             int yyy = 0;
-            while (xx > (xxx * 20 + 20))
+            while (xx >= (xxx * 20 + 20))
             {
                 xxx++;
             }
-            while (yy > (yyy * 10 + 10))
+            while (yy >= (yyy * 10 + 10))
             {
                 yyy++;
             }
@@ -1360,7 +1360,7 @@ namespace LaserCat
                 bridge += 2;
                 game.stopmusic();
             }
-            if ((room_x != 6 | room_x != 7) & room_y != 15)
+            if ((room_x != 6 & room_x != 7) | room_y != 15)
             {
                 bridge = 0;
             }
@@ -1975,7 +1975,7 @@ namespace LaserCat
             }
 
             // Do message(s)
-            if ((player.collision_ontop != "info" | player.collision_ontop != "ghost") & !(room_x == 7 & room_y == 15) & !(room_x == 14 & room_y == 15))
+            if ((player.collision_ontop != "info" & player.collision_ontop != "ghost") & !(room_x == 7 & room_y == 15) & !(room_x == 14 & room_y == 15))
             {
                 if (checkpoint_touched == true & room_y != 15)
                 {

@@ -20,7 +20,7 @@ namespace LaserCat
     string id;
     bool blocker;
     bool killer;
-    string letter;
+    string letter = "";
     public readonly Color Color = Color.White;
     int xx;
     int yy;

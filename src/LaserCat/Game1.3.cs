@@ -58,7 +58,7 @@ namespace LaserCat
                 menutext2 = "<" + dsp_jump.ToString() + ">- confirm. <" + dsp_back.ToString() + "> - Unpause";
             if (currentGameState == GameState.teleportmap)
             {
-                menutext = dsp_up.ToString() + "/" + dsp_down.ToString() + dsp_left.ToString() + "/" + dsp_right.ToString() + " - Move selection";
+                menutext = dsp_up.ToString() + "/" + dsp_down.ToString() + "/" + dsp_left.ToString() + "/" + dsp_right.ToString() + " - Move selection";
                 menutext2 = "<" + dsp_jump.ToString() + ">- Select <" + dsp_fall.ToString() + ">- Back ";
             }
             if (menutext != "")
@@ -154,7 +154,7 @@ namespace LaserCat
                     }
                     if (found_control == false)
                     {
-                        spriteBatch.DrawString(font1, "Press <" + btn_start.ToString() + "> or <" + joy_start.ToString() + "> to begin", new Vector2(graphics.GraphicsDevice.Viewport.Width / 2, graphics.GraphicsDevice.Viewport.Height / 2 + 70 + logowobble), color3, 0, font1.MeasureString("Press <" + btn_start.ToString() + "> or <" + joy_start.ToString() + " > to begin") / 2, 1f, SpriteEffects.None, .5f);
+                        spriteBatch.DrawString(font1, "Press <" + btn_start.ToString() + "> or <" + joy_start.ToString() + "> to begin", new Vector2(graphics.GraphicsDevice.Viewport.Width / 2, graphics.GraphicsDevice.Viewport.Height / 2 + 70 + logowobble), color3, 0, font1.MeasureString("Press <" + btn_start.ToString() + "> or <" + joy_start.ToString() + "> to begin") / 2, 1f, SpriteEffects.None, .5f);
                         buttonpos = new Vector2(button_start.Width / 2, button_start.Height / 2);
                     }
                     else
@@ -669,9 +669,9 @@ namespace LaserCat
                 if (riddle_time > 400)
                     spriteBatch.DrawString(font1, "A: "+answer1, new Vector2(graphics.GraphicsDevice.Viewport.Width / 2, graphics.GraphicsDevice.Viewport.Height / 2-50), Color.Red, 0, font1.MeasureString("A: "+answer1) / 2, 1, SpriteEffects.None, 0f);
                 if (riddle_time > 500)
-                    spriteBatch.DrawString(font1, "B: "+answer2, new Vector2(graphics.GraphicsDevice.Viewport.Width / 2, graphics.GraphicsDevice.Viewport.Height / 2-25), Color.LightBlue, 0, font1.MeasureString("A: "+answer2) / 2, 1, SpriteEffects.None, 0f);
+                    spriteBatch.DrawString(font1, "B: "+answer2, new Vector2(graphics.GraphicsDevice.Viewport.Width / 2, graphics.GraphicsDevice.Viewport.Height / 2-25), Color.LightBlue, 0, font1.MeasureString("B: "+answer2) / 2, 1, SpriteEffects.None, 0f);
                 if (riddle_time > 600)
-                    spriteBatch.DrawString(font1, "C: "+answer3, new Vector2(graphics.GraphicsDevice.Viewport.Width / 2, graphics.GraphicsDevice.Viewport.Height / 2), Color.Lime, 0, font1.MeasureString("A: "+answer3) / 2, 1, SpriteEffects.None, 0f);
+                    spriteBatch.DrawString(font1, "C: "+answer3, new Vector2(graphics.GraphicsDevice.Viewport.Width / 2, graphics.GraphicsDevice.Viewport.Height / 2), Color.Lime, 0, font1.MeasureString("C: "+answer3) / 2, 1, SpriteEffects.None, 0f);
             }
 
             spriteBatch.End();

@@ -285,7 +285,7 @@ namespace LaserCat
                 #endregion
                 #region Start
                 case GameState.Start:
-                    if (currentPadState.IsButtonDown(joy_start) && !(previousPadState.IsButtonDown(joy_start) || (Keyboard.GetState().IsKeyDown(btn_jump) && previousKeyboardState.IsKeyUp(btn_jump)) || (Keyboard.GetState().IsKeyDown(btn_start) && previousKeyboardState.IsKeyUp(btn_start))))
+                    if ((currentPadState.IsButtonDown(joy_start) && !previousPadState.IsButtonDown(joy_start)) || (Keyboard.GetState().IsKeyDown(btn_jump) && previousKeyboardState.IsKeyUp(btn_jump)) || (Keyboard.GetState().IsKeyDown(btn_start) && previousKeyboardState.IsKeyUp(btn_start)))
                         if (mFadeIncrement < 0)//debounce
                         {
                             holdstart = true;
@@ -602,7 +602,7 @@ namespace LaserCat
                                     break;
                                 }
                             }
-                            if (index == supportedRes.Count - 1) { index = 0; }
+                            if (index >= supportedRes.Count - 1) { index = 0; }
                             else index++;
                             tmp_resWidth = splitStr(supportedRes[index], 0);
                             tmp_resHeight = splitStr(supportedRes[index], 1);
@@ -889,7 +889,7 @@ namespace LaserCat
                 #region Exit
                 case GameState.Exit:
                     if (currentPadState.IsButtonUp(joy_jump) && Keyboard.GetState().IsKeyUp(btn_jump) &&
-                        holdstart && Keyboard.GetState().IsKeyDown(btn_jump))
+                        holdstart)
                         holdstart = false;
 
                     if (generic_cont_y(currentPadState))
@@ -959,9 +959,9 @@ namespace LaserCat
                         holdstart = false;
                     }
                     else
-                        if ((currentPadState.IsButtonDown(joy_save) && currentPadState.IsButtonDown(joy_warp)) ||
+                        if (((currentPadState.IsButtonDown(joy_save) && currentPadState.IsButtonDown(joy_warp)) ||
                         (Keyboard.GetState().IsKeyDown(Keys.Q) && Keyboard.GetState().IsKeyDown(Keys.W) &&
-                        Keyboard.GetState().IsKeyDown(Keys.O) && Keyboard.GetState().IsKeyDown(Keys.P)) && !holdstart)
+                        Keyboard.GetState().IsKeyDown(Keys.O) && Keyboard.GetState().IsKeyDown(Keys.P))) && !holdstart)
                         {
                             holdstart = true;
                             remove_save();

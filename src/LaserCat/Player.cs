@@ -66,8 +66,11 @@
         public Player(Level level, Vector2 position)
         {
             this.level = level;
+            start_x = position.X;
+            start_y = position.Y;
             LoadContent();
             Reset(position);
+            boom = new explosion(level, position, color);
         }
         public Player(Level level, int x, int y)
         {
@@ -159,7 +162,7 @@
             {
                 yForce = -limitup;
             }
-            if (yForce > limitup)
+            if (yForce > limitdown)
             {
                 yForce = limitdown;
             }
@@ -406,10 +409,10 @@
                     position.X += 3* level.game.game_speed;
 
                 if (level.functPlaceMeeting(position.X, position.Y+1, 16, 16) == "moveleft" &
-                    (level.PlaceMeeting(position.X - 1, position.Y, 16, 16) != "block" | level.PlaceMeeting(position.X + x_speed, position.Y, 16, 16) != "playerblock"))
+                    (level.PlaceMeeting(position.X - 1, position.Y, 16, 16) != "block" & level.PlaceMeeting(position.X - 1, position.Y, 16, 16) != "playerblock"))
                     position.X -= level.game.game_speed;
                 else if (level.functPlaceMeeting(position.X, position.Y+1, 16, 16) == "moveright" &
-                    (level.PlaceMeeting(position.X + 1, position.Y, 16, 16) != "block" | level.PlaceMeeting(position.X + 1, position.Y, 16, 16) != "playerblock"))
+                    (level.PlaceMeeting(position.X + 1, position.Y, 16, 16) != "block" & level.PlaceMeeting(position.X + 1, position.Y, 16, 16) != "playerblock"))
                     position.X += level.game.game_speed;
 
                 //kill player

@@ -46,6 +46,12 @@ namespace LaserCat.Tests
                 lines = File.ReadAllLines("lasercatconfig.txt");
                 Assert.Equal("1", lines[4]);
                 Assert.Equal("A", lines[20]);
+
+                // a config cut short
+                File.WriteAllLines("lasercatconfig.txt", new[] { lines[0], lines[1], lines[2] });
+                h.Restart();
+                Assert.Equal(1f, h.Get<float>("user_music_volume"));
+                Assert.Equal("1", File.ReadAllLines("lasercatconfig.txt")[4]);
             }
         }
     }

@@ -1,4 +1,6 @@
+using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Input;
 using Xunit;
@@ -94,6 +96,42 @@ namespace LaserCat.Tests
                 h.Step(20);
                 Assert.True(System.Math.Abs(h.Player.position.X - x) > 10);
                 Assert.InRange(h.Player.position.Y, 215f, 230f);
+
+                // a wall just beside the cat, on the side the platform goes: the cat is not carried into it
+                Funct platform = LevelList<Funct>(h, "functs2").First(f => f.getID() == "moveside");
+                foreach (int way in new[] { -1, 1 })
+                {
+                    Assert.True(h.StepUntil(() => System.Math.Sign(platform.get_xx()) == way, 300));
+                    h.Player.position = new Vector2(platform.position.X + 8, platform.position.Y - 18);
+                    h.Step(3);
+                    Vector2 cat = h.Player.position;
+                    Block wall = new Block(h.Level, (int)(way < 0 ? cat.X - 32 : cat.X + 16), (int)cat.Y - 8, "block", true, false, "");
+                    LevelList<Block>(h, "blocks2").Add(wall);
+                    h.Step(10);
+                    Assert.Equal(0, h.Player.dead);
+                    LevelList<Block>(h, "blocks2").Remove(wall);
+                }
+            }
+        }
+
+        private static List<T> LevelList<T>(GameHarness h, string field)
+        {
+            return (List<T>)typeof(Level).GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(h.Level);
+        }
+
+        [Fact]
+        public void AMovingBlockAndAPlayerPlacedByPositionUpdateAndDraw()
+        {
+            using (var h = new GameHarness())
+            {
+                h.StartGame();
+                Block mover = new Block(h.Level, 320, 100, "block", true, false, 1, 0);
+                LevelList<Block>(h, "blocksdraw").Add(mover);
+                h.Level.player = new Player(h.Level, new Vector2(320, 200));
+                h.Step(5);
+                Assert.True(mover.position.X > 320);
+                Assert.Equal(320f, h.Level.player.start_x);
+                Assert.Equal(0, h.Level.player.dead);
             }
         }
 

@@ -58,7 +58,7 @@ namespace LaserCat.Tests
         }
 
         [Fact]
-        public void ResolutionCyclesFromTheLastBackToTheFirst()
+        public void ResolutionCyclesFromTheLastOrAnUnlistedOneBackToTheFirst()
         {
             using (var h = new GameHarness())
             {
@@ -69,6 +69,12 @@ namespace LaserCat.Tests
                 h.Choose(3);
                 Assert.Equal(800, h.Get<int>("tmp_resWidth"));
                 Assert.Equal(600, h.Get<int>("tmp_resHeight"));
+
+                // a resolution that is not in the list, as the display's can be
+                h.Set("tmp_resWidth", 1000);
+                h.Set("tmp_resHeight", 700);
+                h.Choose(3);
+                Assert.Equal(800, h.Get<int>("tmp_resWidth"));
             }
         }
 

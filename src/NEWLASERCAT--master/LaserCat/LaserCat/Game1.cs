@@ -595,7 +595,7 @@ namespace LaserCat
                 {
                     throw new Exception("No levels found.");
                 }
-                levelIndex = -1;
+                levelIndex = 0;
             }
 
 
