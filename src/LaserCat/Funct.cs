@@ -982,7 +982,7 @@ namespace LaserCat
         {
 
             anim += 1;
-            if (anim > (20 * 2))
+            if (anim > 40)
             {
                 anim = 0;
             }
@@ -1020,7 +1020,7 @@ namespace LaserCat
                 if (id == "gustup" | id == "gustdown" | id == "gustleft" | id == "gustright" | id == "rightconveyer" | id == "leftconveyer")
                 {
                     float rotation = 0;
-                    float opacty = 1f - 0.08f;
+                    float opacty = 0.92f;
 
                     SpriteEffects effect = SpriteEffects.FlipHorizontally;
 
@@ -1063,7 +1063,7 @@ namespace LaserCat
 
                         if (!level.game.is_trial)
                         {
-                            spriteBatch.DrawString(font, "<" + level.game.dsp_save.ToString() + "> = Save", new Vector2((float)(level.offset_x + scroll_start), (float)(scroll_height + level.offset_y - (1 * 60))), Color.White * 0.75f, 0f, save_words_pos, 0.75f, SpriteEffects.None, 1f);
+                            spriteBatch.DrawString(font, "<" + level.game.dsp_save.ToString() + "> = Save", new Vector2((float)(level.offset_x + scroll_start), (float)(scroll_height + level.offset_y - 60)), Color.White * 0.75f, 0f, save_words_pos, 0.75f, SpriteEffects.None, 1f);
                         }
 
                         spriteBatch.DrawString(font, "<" + level.game.dsp_warp.ToString() + "> = Warp", new Vector2((float)(scroll_start + level.offset_x), (float)(scroll_height + level.offset_y - scroll_height2)), Color.White * 0.75f, 0f, save_words_pos, 0.75f, SpriteEffects.None, 1f);

@@ -449,7 +449,7 @@ namespace LaserCat
                     {
                         sp = newStory3;
                         text1 = "One day, after coming home from the market,";
-                        text2 = "LaserCat couldn\u0027t find Owl anywhere!";
+                        text2 = "LaserCat couldn't find Owl anywhere!";
                         text3 = "Not in the kitchen, the living room,";
                         text4 = "the vestibule, or even in the disco dungeon!";
 
@@ -458,7 +458,7 @@ namespace LaserCat
                     {
                         sp = newStory4;
                         text1 = "There was a note in the Scullery:";
-                        text2 = "\u0027I, Wizzord, the magic space frog have";
+                        text2 = "'I, Wizzord, the magic space frog have";
                         text3 = "taken your precious Owlfriend";
                         text4 = "to my magic space castle!";
                     }
@@ -468,14 +468,14 @@ namespace LaserCat
                         text1 = "The ransom for his/her release";
                         text2 = "is one million British Pounds Sterling!";
                         text3 = "You have until teatime to pay up!";
-                        text4 = "-Wizzord, the magic space frog\u0027";
+                        text4 = "-Wizzord, the magic space frog'";
                     }
                     if (storypart == 5)
                     {
                         sp = newStory5;
-                        text1 = "\u0027Oh no!\u0027 exclaimed LaserCat,";
-                        text2 = "\u0027I don\u0027t have a million British Pounds Sterling!";
-                        text3 = "Looks like I\u0027ll have to save Owl myself!\u0027";
+                        text1 = "'Oh no!' exclaimed LaserCat,";
+                        text2 = "'I don't have a million British Pounds Sterling!";
+                        text3 = "Looks like I'll have to save Owl myself!'";
                         text4 = "...and with that, the story of LaserCat begins!";
                     }
                     spriteBatch.Draw(bullettimebar, textbordRec, null, Color.White, 0, new Vector2(0, 0), SpriteEffects.None, 0.5f);
@@ -504,19 +504,19 @@ namespace LaserCat
                     break;
                 case GameState.End:
                     sp = newEnding1;
-                    text1 = "\u0027Nooooooo!!!\u0027 screeched the evil space frog";
+                    text1 = "'Nooooooo!!!' screeched the evil space frog";
                     text2 = "as he plumeted towards the hot, hot, lava";
                     text3 = "In a flash, he was gone, never to be seen again";
-                    text4 = "LaserCat approached the door to Owl\u0027s cell...";
+                    text4 = "LaserCat approached the door to Owl's cell...";
                     txx = graphics.GraphicsDevice.Viewport.Width / 2;
                     tyy = textRec.Y + 20;
                     if (storypart == 1)
                     {
                         sp = newEnding2;
-                        text1 = "\u0027I\u0027m free!\u0027 Exclaimed Owl with giddy relief,";
-                        text2 = "\u0027Thanks for rescuing me.";
-                        text3 = "Let\u0027s go for a burger...\u0027.";
-                        text4 = "\u0027Ha! Ha! Ha! Ha!\u0027 they both chuckled";
+                        text1 = "'I'm free!' Exclaimed Owl with giddy relief,";
+                        text2 = "'Thanks for rescuing me.";
+                        text3 = "Let's go for a burger...'.";
+                        text4 = "'Ha! Ha! Ha! Ha!' they both chuckled";
                     }
                     if (storypart == 2)
                     {
@@ -530,9 +530,9 @@ namespace LaserCat
                     if (storypart == 3)
                     {
                         sp = newEnding4;
-                        text1 = "\u0027I\u0027ll have the spicy octocow burger\u0027\u0027";
+                        text1 = "'I'll have the spicy octocow burger''";
                         text2 = "said LaserCat to the cashier,";
-                        text3 = "\u0027and I would like the voloid deluxe!";
+                        text3 = "'and I would like the voloid deluxe!";
                         text4 = "followed Owl, 'and a side of nachos please!'";
                     }
                     if (storypart == 4)
@@ -573,7 +573,7 @@ namespace LaserCat
                         endpic = ending2;
                     if (storypart == 0 || storypart == 1)
                         spriteBatch.Draw(endpic, r5, Color.White * fade_amount);
-                    if (fade_amount==1 && fade_amount==1)
+                    if (fade_amount==1)
                     if (PC_controls == false)
                     {
                         buttonpos = new Vector2(button_a.Width / 2, button_b.Height / 2);
@@ -623,9 +623,9 @@ namespace LaserCat
                     draw_map(true);
                     break;
                 case GameState.DeleteSave:
-                    textorigin = font1.MeasureString(("<Left shoulder + right shoulder> - confirm delete")) / 2;
-                    textorigin = font1.MeasureString(("Really clear save data?")) / 2;
-                    Vector2 textorigin2 = font1.MeasureString(("<B> = cancel")) / 2;
+                    textorigin = font1.MeasureString("<Left shoulder + right shoulder> - confirm delete") / 2;
+                    textorigin = font1.MeasureString("Really clear save data?") / 2;
+                    Vector2 textorigin2 = font1.MeasureString("<B> = cancel") / 2;
                     spriteBatch.Draw(MenuBackground, r5, Color.Crimson);
                     spriteBatch.Draw(MenuBackground, r2, Color.Black);
                     spriteBatch.DrawString(font1, "Really clear save data?", new Vector2(graphics.GraphicsDevice.Viewport.Width / 2, graphics.GraphicsDevice.Viewport.Height / 2), Color.White, 0, textorigin, 1, SpriteEffects.None, .5f);

@@ -545,22 +545,22 @@ namespace LaserCat
 
         private void stoptracks2()
         {
-            if (!cue_title.IsPlaying && !cue_title.IsPlaying)
+            if (!cue_title.IsPlaying)
             {
                 cue_title.Dispose();
                 cue_title = soundBank.GetCue("snd_music_title");
             }
-            if (!cue_game.IsPlaying && !cue_game.IsPlaying)
+            if (!cue_game.IsPlaying)
             {
                 cue_game.Dispose();
                 cue_game = soundBank.GetCue("snd_music");
             }
-            if (!cue_ending.IsPlaying && !cue_ending.IsPlaying)
+            if (!cue_ending.IsPlaying)
             {
                 cue_ending.Dispose();
                 cue_ending = soundBank.GetCue("snd_music_end");
             }
-            if (!cue_story.IsPlaying && !cue_story.IsPlaying)
+            if (!cue_story.IsPlaying)
             {
                 cue_story.Dispose();
                 cue_story = soundBank.GetCue("snd_music_story");

@@ -398,12 +398,12 @@ namespace LaserCat
         public void TestPlaceMeeting(float xx,float yy, float w, float h)
         {
             Rectangle blokURect = new Rectangle((int)xx, (int)yy, (int)w, (int)h);
-            Rectangle wall_up = new Rectangle((int)xx - 1, (int)yy - 2, 18+0, 2);
-            Rectangle wall_down = new Rectangle((int)xx, (int)yy + 16, 16+0, 2);
-            Rectangle wall_down_conveyor = new Rectangle((int)xx - 4, (int)yy + 16, 16 + 8+0, 2);
-            Rectangle wall_left = new Rectangle((int)xx - 2, (int)yy, 2, 16+0);
-            Rectangle wall_right = new Rectangle((int)xx + 16, (int)yy, 2, 16+0);
-            Rectangle wall_on = new Rectangle((int)xx + 5, (int)yy + 5, 6+0, 6+0);
+            Rectangle wall_up = new Rectangle((int)xx - 1, (int)yy - 2, 18, 2);
+            Rectangle wall_down = new Rectangle((int)xx, (int)yy + 16, 16, 2);
+            Rectangle wall_down_conveyor = new Rectangle((int)xx - 4, (int)yy + 16, 16 + 8, 2);
+            Rectangle wall_left = new Rectangle((int)xx - 2, (int)yy, 2, 16);
+            Rectangle wall_right = new Rectangle((int)xx + 16, (int)yy, 2, 16);
+            Rectangle wall_on = new Rectangle((int)xx + 5, (int)yy + 5, 6, 6);
             player.collision_up = "null";
             player.collision_left = "null";
             player.collision_right = "null";

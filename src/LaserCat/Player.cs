@@ -183,9 +183,9 @@
         {
             if (level.screen_still() & level.bridge < 500 & !level.teleport_fade & !(level.room_x == 14 & level.room_y == 15 & level.game.riddle_time < 600))
             {
-                if ((level.PlaceMeeting(position.X, position.Y + (10 - 2), 16, 16) == "block" | level.functPlaceMeeting(position.X, position.Y+10-2,16,16) == "moveup" | level.functPlaceMeeting(position.X, position.Y + 10-2, 16, 16) == "moveleft" | level.functPlaceMeeting(position.X, position.Y + 10-2, 16, 16) == "moveright" | level.PlaceMeeting(position.X, position.Y + (10 - 2), 16, 16) == "playerblock") & dead == 0)
+                if ((level.PlaceMeeting(position.X, position.Y + 8, 16, 16) == "block" | level.functPlaceMeeting(position.X, position.Y + 8,16,16) == "moveup" | level.functPlaceMeeting(position.X, position.Y + 8, 16, 16) == "moveleft" | level.functPlaceMeeting(position.X, position.Y + 8, 16, 16) == "moveright" | level.PlaceMeeting(position.X, position.Y + 8, 16, 16) == "playerblock") & dead == 0)
                 {
-                    float jump = -2-3;
+                    float jump = -5;
                     if(level.game.owl_game)
                     {
                         jump = -2;
@@ -416,7 +416,7 @@
                     position.X += level.game.game_speed;
 
                 //kill player
-                if(level.functPlaceMeeting2(position.X+6, position.Y+6, 16/4, 16/4,"hurt") || level.PlaceMeeting(position.X+6, position.Y+6, 16/4, 16/4) == "hurt"  | collision_ontop == "hurt")
+                if(level.functPlaceMeeting2(position.X+6, position.Y+6, 4, 4,"hurt") || level.PlaceMeeting(position.X+6, position.Y+6, 4, 4) == "hurt"  | collision_ontop == "hurt")
                     kill();
 
                 //updraft

@@ -30,7 +30,7 @@ namespace LaserCat
       glow = 180;
 
       float velocity_low = -4;
-      float velocity_high = (3+1);
+      float velocity_high = 4;
 
       if (explosion.random.NextDouble() < 0.5) { direction.X = (float)(explosion.random.NextDouble() * velocity_high); }
       else { direction.X = (float)(explosion.random.NextDouble() * velocity_low); }

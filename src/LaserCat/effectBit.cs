@@ -90,7 +90,7 @@ namespace LaserCat
         position.Y = (float)(random.NextDouble() * (screenSize.Y / 2));
         position.X = screenSize.X;
       }
-      float vv = (float)(4 + random.NextDouble() * ((12) - 4));
+      float vv = (float)(4 + random.NextDouble() * (12 - 4));
       velocity = new Vector2((float)-vv, (float)vv / 3);
     }
 
