@@ -434,11 +434,7 @@ namespace LaserCat
                     {
                         if (thwomp_drop == true)
                         {
-                            float tx = position.X;
-                            float ty = position.Y;
-                            float txx2 = xx;
-                            float tyy2 = yy;
-                            if (level.PlaceMeeting2(tx + txx2, ty, 32 + txx2, 32) != "block" & position.X + txx2 < 640 & position.X + txx2 > 0 & position.Y + tyy2 > 0 & position.Y + tyy2 < 320)
+                            if (level.PlaceMeeting2(position.X + xx, position.Y, 32 + xx, 32) != "block" & position.X + xx < 640 & position.X + xx > 0 & position.Y + yy > 0 & position.Y + yy < 320)
                             {
                                 position.Y += yy;
                                 position.X += xx;
@@ -1063,10 +1059,10 @@ namespace LaserCat
 
                         if (!level.game.is_trial)
                         {
-                            spriteBatch.DrawString(font, "<" + level.game.dsp_save.ToString() + "> = Save", new Vector2((float)(level.offset_x + scroll_start), (float)(scroll_height + level.offset_y - 60)), Color.White * 0.75f, 0f, save_words_pos, 0.75f, SpriteEffects.None, 1f);
+                            spriteBatch.DrawString(font, "<" + level.game.dsp_save.ToString() + "> = Save", new Vector2(level.offset_x + scroll_start, scroll_height + level.offset_y - 60), Color.White * 0.75f, 0f, save_words_pos, 0.75f, SpriteEffects.None, 1f);
                         }
 
-                        spriteBatch.DrawString(font, "<" + level.game.dsp_warp.ToString() + "> = Warp", new Vector2((float)(scroll_start + level.offset_x), (float)(scroll_height + level.offset_y - scroll_height2)), Color.White * 0.75f, 0f, save_words_pos, 0.75f, SpriteEffects.None, 1f);
+                        spriteBatch.DrawString(font, "<" + level.game.dsp_warp.ToString() + "> = Warp", new Vector2(scroll_start + level.offset_x, scroll_height + level.offset_y - scroll_height2), Color.White * 0.75f, 0f, save_words_pos, 0.75f, SpriteEffects.None, 1f);
                     }
 
                         spriteBatch.Draw(texture, new Vector2(position.X + level.offset_x + pos_x, position.Y + level.offset_y + pos_y + wobble), null, color, 0f, origin, 1f, SpriteEffects.None, 0.1f);
@@ -1126,7 +1122,7 @@ namespace LaserCat
                         string abtxt = "X";
                         Color abcol = Color.White;
                         if (position.X < 250) { abtxt = "A"; abcol = Color.Red; } else if (position.X > 400) { abtxt = "C"; abcol = Color.Lime; } else { abtxt = "B"; abcol = Color.LightBlue; }
-                        spriteBatch.DrawString(font, abtxt, new Vector2((float)(position.X + level.offset_x), (float)(position.Y + level.offset_y)), abcol, 0f, abpos, 1f, SpriteEffects.None, 0.2f);
+                        spriteBatch.DrawString(font, abtxt, new Vector2(position.X + level.offset_x, position.Y + level.offset_y), abcol, 0f, abpos, 1f, SpriteEffects.None, 0.2f);
                     }
                 }
                 else if (id == "info" & level.room_x == 7 & level.room_y == 15 | (id == "info" & level.room_x == 9 & level.room_y == 1))

@@ -17,12 +17,8 @@ namespace LaserCat
                 GraphicsDevice.Clear(Color.MidnightBlue);
 
             Vector2 textorigin = font1.MeasureString("<Start> = Unpause") / 2;
-            int xx = 0;
-            int yy = 0;
-            Rectangle r5 = new Rectangle(xx, yy, graphics.GraphicsDevice.Viewport.Width, graphics.GraphicsDevice.Viewport.Height);
-            int xx2 = 50;
-            int yy2 = 50;
-            Rectangle r2 = new Rectangle(xx2, yy2, graphics.GraphicsDevice.Viewport.Width - 100, graphics.GraphicsDevice.Viewport.Height - 100);
+            Rectangle r5 = new Rectangle(0, 0, graphics.GraphicsDevice.Viewport.Width, graphics.GraphicsDevice.Viewport.Height);
+            Rectangle r2 = new Rectangle(50, 50, graphics.GraphicsDevice.Viewport.Width - 100, graphics.GraphicsDevice.Viewport.Height - 100);
 
             Vector2 drawOrigin = new Vector2(gamelogo.Width / 2, gamelogo.Height / 2);
             spriteBatch.Begin(SpriteSortMode.FrontToBack, BlendState.AlphaBlend);

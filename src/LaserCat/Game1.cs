@@ -104,7 +104,7 @@ namespace LaserCat
         private float elapseTime = 0f;
         private float frameCounter = 0.0f;
         public float FPS = 0;
-        private Game1.GameState PreviousGameState = GameState.Menu;
+        private GameState PreviousGameState = GameState.Menu;
         public bool is_trial = false;
 
         public bool hardmode = false;
@@ -497,7 +497,7 @@ namespace LaserCat
             //Preload the bits in one ugly loop
             for (int i = 1; i < 60; i++)
             {
-                bits.Add(new effectBit(new Vector2(300, 200), Content.Load<Texture2D>("glow_small"), new Vector2((float)resWidth, (float)resHeight),biteffectstyle));
+                bits.Add(new effectBit(new Vector2(300, 200), Content.Load<Texture2D>("glow_small"), new Vector2(resWidth, resHeight),biteffectstyle));
             }
 
             sp = newStory1; //load first intro screen for calculating dimentions

@@ -166,12 +166,11 @@
             {
                 yForce = limitdown;
             }
-            float ggrav = grav;
             if (level.PlaceMeeting(position.X, position.Y+yForce, 16, 16) != "block" & level.PlaceMeeting(position.X, position.Y + yForce, 16, 16) != "playerblock")
                 position.Y += yForce * level.game.game_speed;
 
             if (level.PlaceMeeting(position.X, position.Y + yForce, 16, 16) != "block" & level.PlaceMeeting(position.X, position.Y + yForce, 16, 16) != "playerblock" && yForce < 4)
-                yForce += ggrav;
+                yForce += grav;
 
             if (level.PlaceMeeting(position.X, position.Y+yForce, 16,16) == "block" | level.functPlaceMeeting(position.X,position.Y+yForce,16,16) == "moveleft" | level.functPlaceMeeting(position.X, position.Y + yForce, 16, 16) == "moveright" | level.functPlaceMeeting(position.X, position.Y + yForce, 16, 16) == "moveup" | level.PlaceMeeting(position.X, position.Y + yForce, 16, 16) == "playerblock")
             {
@@ -510,7 +509,6 @@
             Vector2 drawpos = new Vector2(position.X+level.offset_x -8, position.Y-5 + level.offset_y);
             Texture2D sprite;
             Vector2 LOrigin = new Vector2(texture.Width / 2, texture.Height / 2);
-            Texture2D gloww = texture2;
             Vector2 originglow = new Vector2(position.X + level.offset_x -8, position.Y - 6 + level.offset_y);
             Vector2 origingloww = new Vector2(texture2.Width / 2, texture2.Height / 2);
 
@@ -540,7 +538,7 @@
                         sprite = texture;
                 }
 
-                float x = (float)x_speed / 4;
+                float x = x_speed / 4;
                 if (x > 2)
                     x = 2;
                 if (x < -2)
@@ -558,7 +556,7 @@
                 if (dead == 0)
                 {
                     //glow under
-                    spriteBatch.Draw(gloww, originglow, null,  glowcolor *.25f , 0f, origingloww, glow_size/3, flip, .2f);
+                    spriteBatch.Draw(texture2, originglow, null,  glowcolor *.25f , 0f, origingloww, glow_size/3, flip, .2f);
 
                     //head
                     spriteBatch.Draw(sprite, new Vector2(drawpos.X, drawpos.Y - ((0.1f + walk) / 4) - 3), null, headcolor , x, LOrigin , 1f, flip, 1f);

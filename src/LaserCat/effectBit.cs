@@ -91,7 +91,7 @@ namespace LaserCat
         position.X = screenSize.X;
       }
       float vv = (float)(4 + random.NextDouble() * (12 - 4));
-      velocity = new Vector2((float)-vv, (float)vv / 3);
+      velocity = new Vector2(-vv, vv / 3);
     }
 
     public void Update(String ss, Vector2 s, float speed, Color bc)
@@ -99,8 +99,8 @@ namespace LaserCat
 
       screenSize = s;
 
-      position.X += (float)velocity.X * speed;
-      position.Y += (float)velocity.Y * speed;
+      position.X += velocity.X * speed;
+      position.Y += velocity.Y * speed;
 
       dist++;
 
@@ -110,7 +110,7 @@ namespace LaserCat
       {
         if (style == "starfield" || style == "starfield2")
         {
-          position = new Vector2((float)(screenSize.X / 2), (float)(screenSize.Y / 2));
+          position = new Vector2(screenSize.X / 2, screenSize.Y / 2);
           startpos = position;
           random_dir();
           position += velocity * (float)(random.NextDouble() * (screenSize.Y / 2));

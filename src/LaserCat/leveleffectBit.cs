@@ -33,11 +33,11 @@ namespace LaserCat
 		{
 			if ((float)random.NextDouble() * 2 < 1)
 			{
-				position.X = 80 + (float)random.NextDouble() * (float)level.game.resWidth;
+				position.X = 80 + (float)random.NextDouble() * level.game.resWidth;
 			}
 			else
 			{
-				position.Y = 140 + (float)random.NextDouble() * (float)level.game.resHeight;
+				position.Y = 140 + (float)random.NextDouble() * level.game.resHeight;
 			}
 
 			screenSize = screen;
@@ -75,12 +75,12 @@ namespace LaserCat
 			{
 				if ((float)random.NextDouble() * 2 < 1)
 				{
-					position.X = 80+ (float)random.NextDouble() * (float)level.game.resWidth;
+					position.X = 80+ (float)random.NextDouble() * level.game.resWidth;
 					position.Y = 140;
 				}
 				else
 				{
-					position.Y = 140 + (float)random.NextDouble() * (float)level.game.resHeight;
+					position.Y = 140 + (float)random.NextDouble() * level.game.resHeight;
 					position.X = 80;
 				}
 
