@@ -400,12 +400,12 @@ namespace LaserCat
                 saveDevice.LoadAsync("LaserCatSave", "LaserCatSave.txt", stream =>
                 {
                     Thread.Sleep(50);
-                    using (StreamReader sw = new StreamReader(stream))
+                    using (StreamReader sr = new StreamReader(stream))
 
                     {
                         for (int i = 0; i < key_state.Count; i++)
                         {
-                            string line = sw.ReadLine();
+                            string line = sr.ReadLine();
                             if (line == "False")
                             {
                                 key_state[i] = false;
@@ -417,7 +417,7 @@ namespace LaserCat
                         }
                         for (int i = 0; i < 240; i++)
                         {
-                            string line = sw.ReadLine();
+                            string line = sr.ReadLine();
                             if (line == "False")
                             {
                                 discovered_rooms[i] = false;
@@ -427,10 +427,10 @@ namespace LaserCat
                                 discovered_rooms[i] = true;
                             }
                         }
-                        sx = float.Parse(sw.ReadLine());
-                        sy = float.Parse(sw.ReadLine());
-                        tcp = int.Parse(sw.ReadLine());
-                        string line2 = sw.ReadLine();
+                        sx = float.Parse(sr.ReadLine());
+                        sy = float.Parse(sr.ReadLine());
+                        tcp = int.Parse(sr.ReadLine());
+                        string line2 = sr.ReadLine();
                         if (line2 == "False")
                         {
                             show_intro = false;
@@ -565,30 +565,30 @@ namespace LaserCat
             return tbutton;
         }
 
-        private Keys setKeyboard(Keys target, StreamReader sw)
+        private Keys setKeyboard(Keys target, StreamReader sr)
         {
             Keys temp = Keys.Escape;
             Keys ret = target;
-            temp = convertKeyboardstr(sw.ReadLine());
+            temp = convertKeyboardstr(sr.ReadLine());
             if (temp != Keys.Escape)
             {
                 ret = temp;
             }
-            sw.ReadLine();
+            sr.ReadLine();
 
             return ret;
         }
 
-        private Buttons setController(Buttons target, StreamReader sw)
+        private Buttons setController(Buttons target, StreamReader sr)
         {
             Buttons temp;
             Buttons ret = target;
-            temp = convertControllerstr(sw.ReadLine());
+            temp = convertControllerstr(sr.ReadLine());
             if (temp != Buttons.LeftStick)
             {
                 ret = temp;
             }
-            sw.ReadLine();
+            sr.ReadLine();
             return ret;
         }
 
@@ -611,16 +611,16 @@ namespace LaserCat
         private void autoSetRes()
         {
 
-            int wid = GraphicsAdapter.DefaultAdapter.CurrentDisplayMode.Width;
-            int hit = GraphicsAdapter.DefaultAdapter.CurrentDisplayMode.Height;
-            String curRes = wid.ToString() + "x" + hit.ToString();
+            int width = GraphicsAdapter.DefaultAdapter.CurrentDisplayMode.Width;
+            int height = GraphicsAdapter.DefaultAdapter.CurrentDisplayMode.Height;
+            String curRes = width.ToString() + "x" + height.ToString();
 
 
 
             if (supportedRes.Contains(curRes))
             {
-                resWidth = wid;
-                resHeight = hit;
+                resWidth = width;
+                resHeight = height;
                 if (!(graphics.IsFullScreen))
                 {
                     toggleFS = true;
@@ -702,15 +702,15 @@ namespace LaserCat
                 using FileStream newfs = new FileStream("lasercatconfig.txt", FileMode.Open);
 
                 // Construct a StreamReader from the FileStream.
-                using StreamReader sw = new StreamReader(newfs);
-                Console.WriteLine(sw.ReadLine());  //header stuff
-                Console.WriteLine(sw.ReadLine());
-                Console.WriteLine(sw.ReadLine());
-                Console.WriteLine(sw.ReadLine());
+                using StreamReader sr = new StreamReader(newfs);
+                Console.WriteLine(sr.ReadLine());  //header stuff
+                Console.WriteLine(sr.ReadLine());
+                Console.WriteLine(sr.ReadLine());
+                Console.WriteLine(sr.ReadLine());
 
-                String mus_line = sw.ReadLine();
-                Console.WriteLine(sw.ReadLine());
-                String sfx_line = sw.ReadLine();
+                String mus_line = sr.ReadLine();
+                Console.WriteLine(sr.ReadLine());
+                String sfx_line = sr.ReadLine();
 
                 try
                 {
@@ -737,10 +737,10 @@ namespace LaserCat
 
 
 
-                Console.WriteLine(sw.ReadLine());
+                Console.WriteLine(sr.ReadLine());
 
 
-                String resolution_line = sw.ReadLine();
+                String resolution_line = sr.ReadLine();
                 Console.WriteLine("resolution = " + resolution_line);
                 if (supportedRes.Contains(resolution_line))
                 {
@@ -749,8 +749,8 @@ namespace LaserCat
                 }
                 else { loadconfigsuccess = false; }
 
-                Console.WriteLine(sw.ReadLine()); //fullscreen
-                String fullscreen_line = sw.ReadLine();
+                Console.WriteLine(sr.ReadLine()); //fullscreen
+                String fullscreen_line = sr.ReadLine();
                 Console.WriteLine("full screen input = " + fullscreen_line);
                 if (fullscreen_line == "True")
                 {
@@ -771,36 +771,36 @@ namespace LaserCat
                     loadconfigsuccess = false;
                 }
 
-                Console.WriteLine(sw.ReadLine());
+                Console.WriteLine(sr.ReadLine());
                 //controls
-                btn_left = setKeyboard(btn_left, sw);
-                btn_right = setKeyboard(btn_right, sw);
-                btn_up = setKeyboard(btn_up, sw);
-                btn_down = setKeyboard(btn_down, sw);
-                btn_jump = setKeyboard(btn_jump, sw);
-                btn_fall = setKeyboard(btn_fall, sw);
-                btn_warp = setKeyboard(btn_warp, sw);
-                btn_save = setKeyboard(btn_save, sw);
-                btn_start = setKeyboard(btn_start, sw);
-                btn_back = setKeyboard(btn_back, sw);
-                btn_map = setKeyboard(btn_map, sw);
+                btn_left = setKeyboard(btn_left, sr);
+                btn_right = setKeyboard(btn_right, sr);
+                btn_up = setKeyboard(btn_up, sr);
+                btn_down = setKeyboard(btn_down, sr);
+                btn_jump = setKeyboard(btn_jump, sr);
+                btn_fall = setKeyboard(btn_fall, sr);
+                btn_warp = setKeyboard(btn_warp, sr);
+                btn_save = setKeyboard(btn_save, sr);
+                btn_start = setKeyboard(btn_start, sr);
+                btn_back = setKeyboard(btn_back, sr);
+                btn_map = setKeyboard(btn_map, sr);
 
-                joy_left = setController(joy_left, sw);
-                joy_right = setController(joy_right, sw);
-                joy_up = setController(joy_up, sw);
-                joy_down = setController(joy_down, sw);
-                joy_jump = setController(joy_jump, sw);
-                joy_fall = setController(joy_fall, sw);
-                joy_warp = setController(joy_warp, sw);
-                joy_save = setController(joy_save, sw);
-                joy_map = setController(joy_map, sw);
-                joy_back = setController(joy_back, sw);
+                joy_left = setController(joy_left, sr);
+                joy_right = setController(joy_right, sr);
+                joy_up = setController(joy_up, sr);
+                joy_down = setController(joy_down, sr);
+                joy_jump = setController(joy_jump, sr);
+                joy_fall = setController(joy_fall, sr);
+                joy_warp = setController(joy_warp, sr);
+                joy_save = setController(joy_save, sr);
+                joy_map = setController(joy_map, sr);
+                joy_back = setController(joy_back, sr);
                 joy_start = joy_map;
 
 
 
 
-                sw.Close();
+                sr.Close();
                 newfs.Close();
 
             }

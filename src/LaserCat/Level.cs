@@ -110,7 +110,7 @@ namespace LaserCat
         public Funct current_key_quiz;
 
         // Load the level.
-        public Level(IServiceProvider serviceProvider, string path, string namesPath, string enemiesPath, Game1 g, int ssx)
+        public Level(IServiceProvider serviceProvider, string path, string namesPath, string enemiesPath, Game1 g, int start_checkpoint)
         {
             content = new ContentManager(serviceProvider, "Content");
 
@@ -118,7 +118,7 @@ namespace LaserCat
             background2 = Content.Load<Texture2D>("sprites/backgroundgame2");
             background3 = Content.Load<Texture2D>("sprites/backgroundclouds");
             background4 = Content.Load<Texture2D>("sprites/bullettimebar");
-            tcp = ssx;
+            tcp = start_checkpoint;
             LoadTiles(path);
             LoadNames(namesPath);
             LoadEnemies(enemiesPath);
@@ -134,19 +134,19 @@ namespace LaserCat
         // Loads tiles from the level file
         private void LoadTiles(string path)
         {
-            int height;
+            int width;
             List<string> lines = new List<string>();
             player_pos = new Vector2(0, 0);
             using (StreamReader reader = new StreamReader(path))
             {
 
                 String line = reader.ReadLine();
-                height = line.Length; // length of line
+                width = line.Length; // length of line
 
                 while (line != null)
                 {
                     lines.Add(line);
-                    if (line.Length != height)
+                    if (line.Length != width)
                     {
                         throw new Exception(String.Format("The length of line {0} is different from all preceeding lines.", lines.Count));
                     }
@@ -335,7 +335,7 @@ namespace LaserCat
             using (StreamReader reader = new StreamReader(path))
             {
                 String line = reader.ReadLine();
-                int height = line.Length; // length of line
+                int width = line.Length; // length of line
 
                 while (line != null)
                 {
@@ -362,7 +362,7 @@ namespace LaserCat
             using (StreamReader reader = new StreamReader(path))
             {
                 String line = reader.ReadLine();
-                int height = line.Length; // length of line
+                int width = line.Length; // length of line
 
                 while (line != null)
                 {
@@ -397,7 +397,7 @@ namespace LaserCat
         /// </summary>
         public void TestPlaceMeeting(float xx,float yy, float w, float h)
         {
-            Rectangle blokURect = new Rectangle((int)xx, (int)yy, (int)w, (int)h);
+            Rectangle place_rect = new Rectangle((int)xx, (int)yy, (int)w, (int)h);
             Rectangle wall_up = new Rectangle((int)xx - 1, (int)yy - 2, 18, 2);
             Rectangle wall_down = new Rectangle((int)xx, (int)yy + 16, 16, 2);
             Rectangle wall_down_conveyor = new Rectangle((int)xx - 4, (int)yy + 16, 16 + 8, 2);
@@ -516,14 +516,14 @@ namespace LaserCat
         /// </summary>
         public string PlaceMeeting(float xx, float yy, float w, float h)
         {
-            Rectangle blokURect = new Rectangle((int)xx, (int)yy, (int)w, (int)h);
+            Rectangle place_rect = new Rectangle((int)xx, (int)yy, (int)w, (int)h);
             foreach (Block b in blocks2)
             {
 
                 if (is_on_screen(b.position.X, b.position.Y) == true)
                 {
                     Rectangle bx = new Rectangle((int)b.position.X, (int)b.position.Y, 32, 32);
-                    if (blokURect.Intersects(bx))
+                    if (place_rect.Intersects(bx))
                     {
                         if (b.getKiller())
                         {
@@ -556,11 +556,11 @@ namespace LaserCat
         /// </summary>
         public string BorderPlaceMeeting(float xx, float yy, float w, float h)
         {
-            Rectangle blokURect = new Rectangle((int)xx, (int)yy, (int)w, (int)h);
+            Rectangle place_rect = new Rectangle((int)xx, (int)yy, (int)w, (int)h);
             foreach (Block b in blocksdraw)
             {
                 Rectangle bx = new Rectangle((int)b.position.X, (int)b.position.Y, 32, 32);
-                if (blokURect.Intersects(bx))
+                if (place_rect.Intersects(bx))
                 {
                     if (b.getKiller())
                     {
@@ -591,13 +591,13 @@ namespace LaserCat
         /// </summary>
         public string PlaceMeeting2(float xx, float yy, float w, float h)
         {
-            Rectangle blokURect = new Rectangle((int)xx, (int)yy, (int)w, (int)h);
+            Rectangle place_rect = new Rectangle((int)xx, (int)yy, (int)w, (int)h);
             foreach (Block b in blocks2)
             {
                 if (is_on_screen(b.position.X, b.position.Y) == true)
                 {
                     Rectangle bx = new Rectangle((int)b.position.X, (int)b.position.Y, 32, 32);
-                    if (blokURect.Intersects(bx))
+                    if (place_rect.Intersects(bx))
                     {
                         if (b.getKiller())
                         {
@@ -626,7 +626,7 @@ namespace LaserCat
         /// </summary>
         public string PlaceMeeting(float xx, float yy, float w, float h, bool me)
         {
-            Rectangle blokURect = new Rectangle((int)xx, (int)yy, (int)w, (int)h);
+            Rectangle place_rect = new Rectangle((int)xx, (int)yy, (int)w, (int)h);
             foreach (Block b in blocks2)
             {
                 if (is_on_screen(b.position.X, b.position.Y) == true)
@@ -634,7 +634,7 @@ namespace LaserCat
                     Rectangle bx = new Rectangle((int)b.position.X, (int)b.position.Y, 32, 32);
                     if (xx != b.position.X | yy != b.position.Y)
                     {
-                        if (blokURect.Intersects(bx))
+                        if (place_rect.Intersects(bx))
                         {
                             if (b.getKiller())
                             {
@@ -654,7 +654,7 @@ namespace LaserCat
         /// an extension to placemeeting, this time for functs
         /// </summary>
         public string functPlaceMeeting(float xx, float yy, float w, float h)
-        {Rectangle blokURect = new Rectangle((int)xx, (int)yy, (int)w, (int)h);
+        {Rectangle place_rect = new Rectangle((int)xx, (int)yy, (int)w, (int)h);
 
 
             foreach (Funct f in functs2)
@@ -662,7 +662,7 @@ namespace LaserCat
                 if (is_on_screen(f.position.X, f.position.Y) == true)
                 {
                     Rectangle funct_x = new Rectangle((int)f.position.X, (int)f.position.Y, 32, 32);
-                    if (blokURect.Intersects(funct_x))
+                    if (place_rect.Intersects(funct_x))
                     {
                         if (f.getID() == "moveside")
                         {
@@ -686,7 +686,7 @@ namespace LaserCat
         }
         public bool functPlaceMeeting2(float xx, float yy, float w, float h,string look)
         {
-            Rectangle blokURect = new Rectangle((int)xx, (int)yy, (int)w, (int)h);
+            Rectangle place_rect = new Rectangle((int)xx, (int)yy, (int)w, (int)h);
 
 
             foreach (Funct f in functs2)
@@ -694,7 +694,7 @@ namespace LaserCat
                 if (is_on_screen(f.position.X, f.position.Y) == true)
                 {
                     Rectangle funct_x = new Rectangle((int)f.position.X, (int)f.position.Y, 32, 32);
-                    if (blokURect.Intersects(funct_x))
+                    if (place_rect.Intersects(funct_x))
                     {
                         if (f.getID() == look)
                         {
@@ -1266,33 +1266,33 @@ namespace LaserCat
         {
             if (teleporting == false)
             {
-                int height;
-                int width;
+                int edge_x;
+                int edge_y;
                 int contingency = 0;
                 teleporting = true;
                 do
                 {
-                    height = 320;
-                    width = 160;
+                    edge_x = 320;
+                    edge_y = 160;
                     if (room_x > t_rx)
                     {
-                        height = -10;
+                        edge_x = -10;
                     }
                     if (room_x < t_rx)
                     {
-                        height = 650;
+                        edge_x = 650;
                     }
                     if (room_y > t_ry)
                     {
-                        width = -10;
+                        edge_y = -10;
                     }
                     if (room_y < t_ry)
                     {
-                        width = 320 + 20;
+                        edge_y = 320 + 20;
                     }
 
-                    player.position.X = height;
-                    player.position.Y = width;
+                    player.position.X = edge_x;
+                    player.position.Y = edge_y;
                     if (room_x == t_rx & room_y == t_ry)
                     {
                         teleporting = false;
