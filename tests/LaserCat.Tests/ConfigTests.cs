@@ -4,7 +4,7 @@ using Xunit;
 
 namespace LaserCat.Tests
 {
-    // job 12: lasercatconfig.txt, read at start
+    // lasercatconfig.txt, read at start
     public class ConfigTests
     {
         [Fact]

@@ -4,7 +4,7 @@ using Xunit;
 
 namespace LaserCat.Tests
 {
-    // job 15: with all 30 keys stored, from the locked door to the credits
+    // With all 30 keys stored, from the locked door to the credits
     public class EndingTests
     {
         private static readonly bool[] AllKeys = Enumerable.Repeat(true, 30).ToArray();

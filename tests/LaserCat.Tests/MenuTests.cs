@@ -5,7 +5,7 @@ using Xunit;
 
 namespace LaserCat.Tests
 {
-    // jobs 1, 2, 3, 13, 14 and 17: the start, the title menu and what it opens
+    // The start, the title menu and what it opens
     public class MenuTests
     {
         [Fact]
@@ -121,7 +121,7 @@ namespace LaserCat.Tests
             }
         }
 
-        // job 17: the PC build (pc_test) never offers Buy, even when the stand-in answers "trial, nobody signed in"
+        // The PC build (pc_test) never offers Buy, even when the stand-in answers "trial, nobody signed in"
         [Fact]
         public void BuyDoesNothingOnPcAndNothingCanBeBought()
         {

@@ -5,7 +5,7 @@ using Xunit;
 
 namespace LaserCat.Tests
 {
-    // jobs 10, 11 and 16: the options, key binding, music and sound effects
+    // The options, key binding, music and sound effects
     public class OptionsTests
     {
         private static float MusicVolume(GameHarness h)
@@ -140,7 +140,6 @@ namespace LaserCat.Tests
             }
         }
 
-        // job 16
         [Fact]
         public void TitleMusicPlaysAndTheOptionsSilenceEffectsAndMusic()
         {

@@ -6,7 +6,7 @@ using Xunit;
 
 namespace LaserCat.Tests
 {
-    // jobs 4 to 9: a new game, playing, checkpoints and saving, keys and the Riddle Realm, warp, pause
+    // A new game, playing, checkpoints and saving, keys and the Riddle Realm, warp, pause
     public class PlayTests
     {
         private static bool[] Keys30(params int[] stored)
