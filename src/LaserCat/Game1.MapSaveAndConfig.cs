@@ -621,7 +621,7 @@ namespace LaserCat
             {
                 resWidth = width;
                 resHeight = height;
-                if (!(graphics.IsFullScreen))
+                if (!graphics.IsFullScreen)
                 {
                     toggleFS = true;
                 }
@@ -754,14 +754,14 @@ namespace LaserCat
                 Console.WriteLine("full screen input = " + fullscreen_line);
                 if (fullscreen_line == "True")
                 {
-                    if (!(graphics.IsFullScreen))
+                    if (!graphics.IsFullScreen)
                     {
                         toggleFS = true;
                     }
                 }
                 else if (fullscreen_line == "False")
                 {
-                    if ((graphics.IsFullScreen))
+                    if (graphics.IsFullScreen)
                     {
                         toggleFS = true;
                     }

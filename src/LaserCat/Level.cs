@@ -1625,7 +1625,7 @@ namespace LaserCat
         // Draws everything
         public void Draw(GameTime gameTime, SpriteBatch spriteBatch, SpriteFont font, SpriteFont font2, SpriteFont font3)
         {
-            cam.Zoom = (game.zoom);
+            cam.Zoom = game.zoom;
 
             cam.Pos = new Vector2(400, 300);
             spriteBatch.Begin(SpriteSortMode.FrontToBack,
@@ -1689,7 +1689,7 @@ namespace LaserCat
             }
             int maxkeys = game.keys;
             int inlevelkeys = game.temp_key.Count;
-            string keysleft = "Keys left: " + ((game.keys + inlevelkeys)).ToString();
+            string keysleft = "Keys left: " + (game.keys + inlevelkeys).ToString();
             string keysinlevel = "Keys held: " + (game.temp_key.Count).ToString();
             string colstring = "down:" + player.collision_down + ". right:" + player.collision_right + ". up:" + player.collision_up + ". left:" + player.collision_left + ". ontop:" + player.collision_ontop;
             string room_name = get_room_name(room_x, room_y);

@@ -31,7 +31,6 @@ namespace LaserCat
       position = poss;
       this.block = block;
       texture = tex;
-      this.block = block;
       speed = 1 + (int)block.getrandom(3);
       dist = 10 + (int)block.getrandom(150);
       position.X = block.Position.X - 16 + block.getrandom(32);
